@@ -1,0 +1,67 @@
+/*
+ * Swirls a textured object around target: each frame it steps one of two angles by a random amount
+ * and places the object at an offset from target built from those angles.
+ */
+using System;
+using UnityEngine;
+
+[Serializable]
+public class petalbehavior : MonoBehaviour
+{
+    public Transform target;
+    public float distance = 1.5f;
+    public bool rotateX = true;
+    public bool rotateY = true;
+    public float deltaAngle = 5f;
+    public float angleX;
+    public float angleY;
+    public Texture2D texturePetal;
+    private bool moveX;
+
+    public virtual void Start()
+    {
+        transform.renderer.material.mainTexture = texturePetal;
+    }
+
+    public virtual void Update()
+    {
+        if (!target)
+        {
+            return;
+        }
+        // This is the largest step in degrees; deltaAngle 5 at 60 frames per second gives
+        // 5*(1/60)*150 = 12.5.
+        float num = deltaAngle * Time.deltaTime * 150f;
+        if (moveX && rotateX)
+        {
+            angleX += UnityEngine.Random.value * num;
+        }
+        else if (!moveX && rotateY)
+        {
+            angleY += UnityEngine.Random.value * num;
+        }
+        // Toggling the flag makes angleX and angleY each advance on every other frame.
+        moveX = !moveX;
+        if (angleX == 0f || angleX == 360f)
+        {
+            angleX += UnityEngine.Random.value;
+        }
+        if (angleY == 0f || angleY == 360f)
+        {
+            angleY += UnityEngine.Random.value;
+        }
+        // The object faces target from its previous spot and is then moved; the x and y offsets
+        // scale by distance, while z adds sin(angleY) alone.
+        transform.LookAt(target);
+        transform.position = target.position;
+        Vector3 position = transform.position;
+        position.x = transform.position.x + Mathf.Cos(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance;
+        transform.position = position;
+        position = transform.position;
+        position.y = transform.position.y + Mathf.Sin(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance;
+        transform.position = position;
+        position = transform.position;
+        position.z = transform.position.z + Mathf.Sin(angleY * 0.017453292f);
+        transform.position = position;
+    }
+}
