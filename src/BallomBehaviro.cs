@@ -156,6 +156,8 @@ public class BallomBehaviro : MonoBehaviour
 				nextBaloom.gameObject.SetActiveRecursively(true);
 				flashback.gameObject.SetActiveRecursively(false);
 				nextBaloom.SendMessage("TurnOn");
+				target.SendMessage("resume");
+				target.SendMessage("naviStart");
 				Destroy(collider);
 			}
 		}

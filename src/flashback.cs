@@ -104,7 +104,8 @@ public class flashback : MonoBehaviour
 		}
 
 		public virtual void TriggerFlashback() {
-
-		
+			playing = true;
+			timeCount = Time.time;
+			form.texture = flashbacks[0];
 		}
 }

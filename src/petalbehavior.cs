@@ -50,8 +50,7 @@ public class petalbehavior : MonoBehaviour
         {
             angleY += UnityEngine.Random.value;
         }
-        // The object faces target from its previous spot and is then moved; the x and y offsets
-        // scale by distance, while z adds sin(angleY) alone.
+        // The object faces target from its previous spot and is then moved to distance from it.
         transform.LookAt(target);
         transform.position = target.position;
         Vector3 position = transform.position;
@@ -61,7 +60,7 @@ public class petalbehavior : MonoBehaviour
         position.y = transform.position.y + Mathf.Sin(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance;
         transform.position = position;
         position = transform.position;
-        position.z = transform.position.z + Mathf.Sin(angleY * 0.017453292f);
+        position.z = transform.position.z + Mathf.Sin(angleY * 0.017453292f) * distance;
         transform.position = position;
     }
 }
