@@ -48,7 +48,7 @@ public class BalloonTests : SceneTest
         Run(2);
         Near(new Vector3(0, 50, -10), camera.position);
         StartFlight();
-        Hold(1, "none", 1);
+        Hold(1, false, 1);
         Near(Bird.position - Bird.TransformDirection(Vector3.forward) * 12, camera.position);
         Assert.Equal(Bird.rotation.eulerAngles, camera.eulerAngles);
         Assert.Equal("Theme", Find<AudioSource>("Camera").clip.name);

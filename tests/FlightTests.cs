@@ -16,7 +16,7 @@ public class FlightTests : SceneTest
     public void FlyRisesToFullSpeedAndLettingGoGlidesToAStop()
     {
         Animation animation = Find<Animation>("Bird");
-        Hold(1.8f + GameScene.FrameTime, "none", 1);
+        Hold(1.8f + GameScene.FrameTime, false, 1);
         Hold(0.1f);
         Assert.True(Find<AudioSource>("Bird").isPlaying);
         AnimationState fly = animation["fly"];
@@ -47,10 +47,10 @@ public class FlightTests : SceneTest
     [Fact]
     public void HorizontalTurnsTheBirdAndASolidObjectStopsIt()
     {
-        Hold(3.6f + GameScene.FrameTime, "none", 1);
+        Hold(3.6f + GameScene.FrameTime, false, 1);
         Near(new Vector3(0, 180, 0), Bird.eulerAngles, 0.1f);
         Hold(1);
-        Assert.InRange(Vector3.Distance(Vector3.forward * 0, Bird.position), 0, 2.5f);
+        Assert.InRange(Vector3.Distance(new Vector3(0, 0, 0), Bird.position), 0, 2.5f);
         Assert.False(Find<Animation>("Bird")["fly"].enabled);
     }
 
@@ -60,7 +60,7 @@ public class FlightTests : SceneTest
         Hold(0.1f);
         Send("Bird", "stop");
         (Vector3, Vector3) held = (Bird.position, Bird.eulerAngles);
-        Hold(1, "Fly", 1);
+        Hold(1, true, 1);
         Assert.Equal(held, (Bird.position, Bird.eulerAngles));
         Send("Bird", "resume");
         Hold(1);
@@ -93,7 +93,7 @@ public class FlightTests : SceneTest
     {
         Transform spark = Find("Spark").transform, balloon = Find("Balloon1").transform;
         ParticleEmitter emitter = Find<ParticleEmitter>("Spark");
-        Hold(1, "none", 1);
+        Hold(1, false, 1);
         Run(1);
         Assert.True(emitter.emit);
         Assert.InRange(spark.position.z, 20, 340);
@@ -141,7 +141,7 @@ public class FlightTests : SceneTest
     {
         Send("Bird", "resize");
         Assert.Equal((new Vector3(18, 18, 18), 45f), (Bird.localScale, Find<movescript>("Bird").distance));
-        Hold(0.5f, "none", 1);
+        Hold(0.5f, false, 1);
         Send("Bird", "stop");
         Send("Bird", "MoveT");
         Assert.Equal(Quaternion.identity.eulerAngles, Bird.eulerAngles);

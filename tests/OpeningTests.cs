@@ -63,7 +63,7 @@ public class OpeningTests : SceneTest
         Near(0.005f, RenderSettings.fogDensity, 0.001f);
         Assert.True(text.enabled);
         Hold(1);
-        Assert.Equal(Vector3.forward * 0, Bird.position);
+        Assert.Equal(new Vector3(0, 0, 0), Bird.position);
 
         Run(4.5f);
         Assert.Equal("Press 'X'(on game controller) or 'Shift' to fly", text.text);

@@ -15,9 +15,10 @@ public abstract class SceneTest
     protected static void Run(float seconds) => GameScene.Run(seconds);
     protected static void Send(string name, string message, object value = null) => Find(name).transform.SendMessage(message, value);
 
-    protected static void Hold(float seconds, string button = "Fly", float horizontal = 0)
+    protected static void Hold(float seconds, bool fly = true, float horizontal = 0)
     {
-        Input.buttons.Add(button);
+        if (fly)
+            Input.buttons.Add("Fly");
         Input.axes["Horizontal"] = horizontal;
         Run(seconds);
         Input.buttons.Clear();

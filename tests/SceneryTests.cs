@@ -34,7 +34,7 @@ public class SceneryTests : SceneTest
     {
         Material tower = Find<Renderer>("Tower").material;
         Run(0.1f);
-        Near(0.004f * (Vector3.Distance(new Vector3(30, 0, 60), Vector3.forward * 0) - 25) / 75, tower.GetFloat("_Outline"), 1e-5f);
+        Near(0.004f * (Vector3.Distance(new Vector3(30, 0, 60), new Vector3(0, 0, 0)) - 25) / 75, tower.GetFloat("_Outline"), 1e-5f);
         Bird.position = new Vector3(30, 0, 40);
         Run(0.1f);
         Assert.Equal(0, tower.GetFloat("_Outline"));
