@@ -74,7 +74,7 @@ namespace UnityEngine
             hitInfo = default;
             direction.Normalize();
             float nearest = maxDistance;
-            foreach (Collider box in Physics.Boxes())
+            foreach (Collider box in Boxes())
                 if (box.Hit(origin, direction, nearest, out float t))
                 {
                     nearest = t;
