@@ -24,8 +24,6 @@ for (string line; (line = Console.ReadLine()) != null;)
 
 static bool Run(string[] words)
 {
-    float number = 0;
-    bool hasNumber = words.Length > 1 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
     if (words[0] == "wait" && words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
     {
         Input.buttons.Clear();
@@ -43,9 +41,12 @@ static bool Run(string[] words)
         GameScene.Run(seconds);
         return true;
     }
-    if (words[0] == "send" && (words.Length == 3 || words.Length == 4 && hasNumber) && GameScene.Find(words[1]) is GameObject o)
+    if (words[0] == "send" && words.Length is 3 or 4 && GameScene.Find(words[1]) is GameObject o)
     {
-        o.transform.SendMessage(words[2], hasNumber && words.Length == 4 ? number : null);
+        float number = 0;
+        if (words.Length == 4 && !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            return false;
+        o.transform.SendMessage(words[2], words.Length == 4 ? number : null);
         return true;
     }
     return false;

@@ -13,7 +13,7 @@ public abstract class SceneTest
     protected static T Find<T>(string name) where T : Component => GameScene.Find<T>(name);
     protected static Transform Bird => Find("Bird").transform;
     protected static void Run(float seconds) => GameScene.Run(seconds);
-    protected static void Send(string name, string message, object value = null) => Find(name).transform.SendMessage(message, value);
+    protected static void Send(string name, string message) => Find(name).transform.SendMessage(message);
 
     protected static void Hold(float seconds, bool fly = true, float horizontal = 0)
     {
