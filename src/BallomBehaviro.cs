@@ -109,7 +109,7 @@ public class BallomBehaviro : MonoBehaviour
 			transform.position = position;
 
 			RenderSettings.fogDensity = Mathf.Lerp(RenderSettings.fogDensity, 0.4f * fogDensity, 2 * fogDamping * Time.deltaTime);
-			RenderSettings.fogColor = Color.Lerp(fogC, Color.white, 2 * fogDamping * Time.deltaTime);
+			RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, Color.white, 2 * fogDamping * Time.deltaTime);
 
 			for (int j = 0; j < slight.Length; ++j) {
 				slight[j].intensity = Mathf.Lerp(slight[j].intensity, 0, 0.7f * fogDamping * Time.deltaTime);
@@ -150,6 +150,7 @@ public class BallomBehaviro : MonoBehaviour
 
 			if (fogDensity - RenderSettings.fogDensity < 0.1f * fogDensity) {
 				RenderSettings.fogDensity = fogDensity;
+				RenderSettings.fogColor = fogC;
 				fogRetrive = false;
 
 				gameObject.SetActiveRecursively(false);

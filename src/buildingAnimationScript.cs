@@ -117,6 +117,7 @@ public class buildingAnimationScript : MonoBehaviour
 				}
 
 				if (turnClear) {
+						phase = Mathf.Sin(0.5f * Mathf.PI * (Time.time - deltaTime) / turnTime);
 						renderer.material.Lerp((Material) originMaterial, material, 0.03f * phase);
 						if (Time.time - deltaTime >= turnTime) {
 								gameObject.SetActiveRecursively(false);

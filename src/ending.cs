@@ -4,7 +4,8 @@ using UnityEngine;
 [Serializable]
 public class ending : MonoBehaviour
 {
-	int count = 0, timeBegin;
+	int count = 0;
+	float timeBegin;
 
 	public Texture[] bigImg;
 
@@ -26,7 +27,7 @@ public class ending : MonoBehaviour
 			
 			if (Time.time > timeBegin + timeGroup[0]) {
 				count++;
-				timeBegin = (int) Time.time;
+				timeBegin = Time.time;
 			}
 			break;
 		case 1:
@@ -42,7 +43,7 @@ public class ending : MonoBehaviour
 			
 			if (Time.time > timeBegin + timeGroup[1]) {
 				count++;
-				timeBegin = (int) Time.time;
+				timeBegin = Time.time;
 			}
 			break;
 		}
@@ -50,7 +51,7 @@ public class ending : MonoBehaviour
 	
 	public virtual void EndBegin() {
 		begin = true;
-		timeBegin = (int) Time.time;
+		timeBegin = Time.time;
 		
 		form1.gameObject.SetActiveRecursively(true);
 		form2.gameObject.SetActiveRecursively(true);

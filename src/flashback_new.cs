@@ -30,7 +30,6 @@ public class flashback_new : MonoBehaviour
 		public virtual void Start () {
 			tiltColor = renderer.material.color;
 
-			move = true;
 			if (move) {
 				deltaMove *= UnityEngine.Random.value;
 				if (UnityEngine.Random.value < 0.7f) {

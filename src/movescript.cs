@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(CharacterController))]
 public class movescript : MonoBehaviour
 {
-	public float speed = 3.0f;
+	public float speed = 180.0f; // units per second
 	public float rotationSpeedHorizontal = 50.0f;
 	public float rotationSpeedVertical = 50.0f;
 	public float gravity = 0.0f;
@@ -199,6 +199,10 @@ public class movescript : MonoBehaviour
 		if(Physics.Raycast(transform.position, direction, out hit, distance - 0.01f))
 		{
 			if(hit.transform.name.Length < 12 && hit.transform.position != transform.position && hit.transform != tmpTrans) {
+				if(tmpTrans != null) {
+					tmpTrans.renderer.material.color = previousColor;
+					tmpTrans.renderer.material.shader = previousShader;
+				}
 			   	previousColor = hit.transform.renderer.material.color;
 		    	tmpTrans = hit.transform;
 		    	previousShader = tmpTrans.renderer.material.shader;
@@ -277,7 +281,7 @@ public class movescript : MonoBehaviour
 		adjustPos();
 		CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
 		Vector3 moveDirection = transform.TransformDirection(Vector3.forward);
-		collisionFlags = controller.Move(moveDirection * curSpeed ) != CollisionFlags.None;
+		collisionFlags = controller.Move(moveDirection * curSpeed * Time.deltaTime) != CollisionFlags.None;
 		
 		if(collisionFlags)
 		{
@@ -352,7 +356,7 @@ public class movescript : MonoBehaviour
 			Vector3 angles = transform.eulerAngles;
 			angles.z = Mathf.Lerp(transform.eulerAngles.z, pZ, 4.5f*Time.deltaTime);
 			transform.eulerAngles = angles;
-			if(transform.eulerAngles.z < 20){
+			if(transform.eulerAngles.z < 20 || transform.eulerAngles.z > 340){
 				angles = transform.eulerAngles;
 				angles.z = 0;
 				transform.eulerAngles = angles;

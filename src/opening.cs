@@ -2,8 +2,8 @@
  * Runs the intro slideshow on three textured quads: form1 and form2 crossfade through bigImg, and
  * form3 pulses a button prompt until Fly is pressed. Start hides and stops target; pressing Fly
  * tells cam to start and follow it, and the final fade reactivates and resumes target before the
- * component removes itself. count selects the slide stage, and timeBegin, stored as whole seconds,
- * marks when that stage started.
+ * component removes itself. count selects the slide stage, and timeBegin marks when that stage
+ * started.
  */
 using System;
 using UnityEngine;
@@ -25,7 +25,7 @@ public class opening : MonoBehaviour
     public Camera cam;
     private Color c;
     private int count;
-    private int timeBegin;
+    private float timeBegin;
     private bool begin;
     private Color c3;
     private int factor = 1;
@@ -42,9 +42,7 @@ public class opening : MonoBehaviour
         form3.renderer.material.color = c3;
         target.SendMessage("stop");
         target.gameObject.SetActiveRecursively(false);
-        // The cast truncates, so a stage can run short: Time.time 7.9 stores 7, and a 3-second
-        // stage then ends at 10, after only 2.1 seconds.
-        timeBegin = (int)Time.time;
+        timeBegin = Time.time;
     }
 
     public virtual void Update()
@@ -64,7 +62,7 @@ public class opening : MonoBehaviour
             {
                 // No return follows, so stage 0 of the switch also runs in this same frame.
                 begin = true;
-                timeBegin = (int)Time.time;
+                timeBegin = Time.time;
                 form3.renderer.material.color = Color.clear;
                 form2.renderer.material.mainTexture = bigImg[1];
                 cam.SendMessage("GameStart");
@@ -100,7 +98,7 @@ public class opening : MonoBehaviour
                     form2.renderer.material.mainTexture = bigImg[2];
                     form2.renderer.material.color = Color.clear;
                     c = new Color(1f, 1f, 1f, 0f);
-                    timeBegin = (int)Time.time;
+                    timeBegin = Time.time;
                     count++;
                     return;
                 }
@@ -113,7 +111,7 @@ public class opening : MonoBehaviour
                     form1.renderer.material.mainTexture = bigImg[2];
                     form2.renderer.material.color = Color.clear;
                     c = new Color(1f, 1f, 1f, 1f);
-                    timeBegin = (int)Time.time;
+                    timeBegin = Time.time;
                     count++;
                     return;
                 }

@@ -5,10 +5,12 @@ public class FlightTests : SceneTest
 {
     public FlightTests() => StartFlight();
 
-    static float Step()
+    static float Step(float frameTime = GameScene.FrameTime)
     {
         Vector3 before = Bird.position;
-        Hold(GameScene.FrameTime);
+        Input.buttons.Add("Fly");
+        Engine.Frame(frameTime);
+        Input.buttons.Clear();
         return Vector3.Distance(before, Bird.position);
     }
 
@@ -26,6 +28,7 @@ public class FlightTests : SceneTest
         Near(3, Step());
         Hold(0.6f);
         Near(3.6f, Step());
+        Near(7.2f, Step(2 * GameScene.FrameTime));
 
         Run(0.1f);
         Assert.Equal((true, -0.7f), (fly.enabled, fly.speed));
@@ -34,6 +37,21 @@ public class FlightTests : SceneTest
         Run(0.5f);
         Near(stopped, Bird.position, 0.05f);
         Assert.False(fly.enabled);
+    }
+
+    [Fact]
+    public void RollPastHalfATurnIsLevelledAndTurningWorksAgain()
+    {
+        Input.axes["Vertical"] = -1;
+        Run(1);
+        Input.axes.Clear();
+        Hold(0.5f, true, 1);
+        Assert.InRange(Bird.eulerAngles.z, 300, 360);
+        Run(3);
+        Near(0, Bird.eulerAngles.z);
+        float heading = Bird.eulerAngles.y;
+        Hold(0.5f, false, 1);
+        Assert.True(Bird.eulerAngles.y > heading + 10);
     }
 
     [Fact]
@@ -73,8 +91,14 @@ public class FlightTests : SceneTest
         Material wall = Find<Renderer>("Wall").material;
         Run(0.1f);
         Assert.Equal((0.4f, 0.5f, "Transparent/Diffuse"), (wall.color.r, wall.color.a, wall.shader.name));
+        Transform rock = Find("Rock").transform;
+        (rock.position, rock.localScale) = (new Vector3(0, 0, -1.5f), new Vector3(4, 4, 1));
+        Run(0.1f);
+        Assert.Equal((1f, "Diffuse"), (wall.color.a, wall.shader.name));
+        Assert.Equal((0.5f, "Transparent/Diffuse"), (rock.renderer.material.color.a, rock.renderer.material.shader.name));
         Hold(0.5f);
         Assert.Equal((Color.white.r, 1f, "Diffuse"), (wall.color.r, wall.color.a, wall.shader.name));
+        Assert.Equal((1f, "Diffuse"), (rock.renderer.material.color.a, rock.renderer.material.shader.name));
     }
 
     [Fact]

@@ -27,7 +27,7 @@ public class OpeningTests : SceneTest
         Assert.Equal(0, button.color.a);
         Near(Bird.position - Vector3.forward * 12, Find("Camera").transform.position);
 
-        Run(2.5f);
+        Run(3);
         Assert.Equal("Slide2", form1.mainTexture.name);
         Assert.Equal("Slide3", form2.mainTexture.name);
         Run(3);

@@ -25,8 +25,8 @@ public class SceneryTests : SceneTest
         Near(0.8f, first.color.a, 0.02f);
         Assert.Equal(0, second.color.a);
         Run(1.6f);
-        Near(0.33f, first.color.a, 0.05f);
-        Near(0.5f, second.color.a, 0.05f);
+        Near(0.67f, first.color.a, 0.02f);
+        Near(0.33f, second.color.a, 0.02f);
     }
 
     [Fact]
