@@ -123,13 +123,13 @@ public static class GameScene
         ending.form1.gameObject.active = ending.form2.gameObject.active = false;
         ending.light1 = Lamp(end, false);
 
-        BallomBehaviro first = Balloon("Balloon1", 0, 400, true), second = Balloon("Balloon2", 300, 900, false);
+        BalloonBehavior first = Balloon("Balloon1", 0, 400, true), second = Balloon("Balloon2", 300, 900, false);
         first.nextBaloom = second.transform;
         second.nextBaloom = home.transform;
         flight.baloomList = new[] { first.transform, second.transform };
         Light glow = Lamp(Add("Glow", 0, 30, 400), false), colour = Lamp(Add("ColourLight", 0, 30, 420), false);
         glow.intensity = 2;
-        foreach (BallomBehaviro b in new[] { first, second })
+        foreach (BalloonBehavior b in new[] { first, second })
         {
             b.camerA = camera.GetComponent<Camera>();
             b.flashback = memory.transform;
@@ -180,13 +180,13 @@ public static class GameScene
         return o.AddComponent<buildingAnimationScript>();
     }
 
-    static BallomBehaviro Balloon(string name, float x, float z, bool shown)
+    static BalloonBehavior Balloon(string name, float x, float z, bool shown)
     {
         GameObject o = Add(name, x, 0, z);
         o.transform.localScale = new Vector3(40, 40, 40);
         o.AddComponent<Renderer>();
         o.AddComponent<Collider>().isTrigger = true;
-        var balloon = o.AddComponent<BallomBehaviro>();
+        var balloon = o.AddComponent<BalloonBehavior>();
         balloon.spotLight = Lamp(Add(name + "Spot", 0, 1, 0, o.transform), shown);
         balloon.particles = new[] { Add(name + "Sparkle", 0, 0, 0, o.transform).AddComponent<ParticleEmitter>() };
         balloon.timeInterval = 8;

@@ -51,7 +51,7 @@ public class movescript : MonoBehaviour
 	public Transform[] baloomList;
 	public Transform spark;
 	private bool navigating = false;
-	private int baloomCount = 0;
+	private int balloonCount = 0;
 	private float naviTimeStart = 0.0f;
 	private float naviTimeLength = 30.0f;
 	
@@ -73,10 +73,10 @@ public class movescript : MonoBehaviour
 		transShader = Shader.Find("Transparent/Diffuse");
 	}
 	
-	public void naviBaloom() {
+	public void naviBalloon() {
 		if(!navigating)
 			return;
-		var direction = baloomList[baloomCount].position - spark.position;
+		var direction = baloomList[balloonCount].position - spark.position;
 
 		if(Time.time >= naviTimeStart){
 		
@@ -89,15 +89,15 @@ public class movescript : MonoBehaviour
 			spark.particleEmitter.worldVelocity = velocity;
 			if(turn){
 				turn = false;
-				transform.LookAt(baloomList[baloomCount]);
+				transform.LookAt(baloomList[balloonCount]);
 			}
 			
-			if(Vector3.Distance(spark.position, baloomList[baloomCount].position) < 60){
+			if(Vector3.Distance(spark.position, baloomList[balloonCount].position) < 60){
 				naviTimeStart = Time.time + (Random.value * 0.6f + 0.7f) * naviTimeLength;
 				spark.particleEmitter.emit = false;
 				turn = true;
 			}
-			spark.position = Vector3.Lerp(spark.position, baloomList[baloomCount].position, .002f);
+			spark.position = Vector3.Lerp(spark.position, baloomList[balloonCount].position, .002f);
 		} else {
 			Vector3 sparkPosition = spark.position;
 			sparkPosition.x = transform.position.x;
@@ -189,7 +189,7 @@ public class movescript : MonoBehaviour
 			tmpDist = dist*(-Time.time + timeCount + timeDelta)/timeDelta;
 		}
 		
-		naviBaloom();
+		naviBalloon();
 		
 		if(!updating )
 			return;
@@ -323,7 +323,7 @@ public class movescript : MonoBehaviour
 	
 	public void naviStart(){
 		navigating = true;
-		if(baloomCount >= 13)
+		if(balloonCount >= 13)
 			navigating = false;
 		else {
 			naviTimeStart = Time.time;
@@ -337,13 +337,13 @@ public class movescript : MonoBehaviour
 	}
 	
 	public void adjust(){
-		if(baloomCount < 13)
-			transform.LookAt(baloomList[baloomCount]);
+		if(balloonCount < 13)
+			transform.LookAt(baloomList[balloonCount]);
 	}
 	
-	public void switchBallom(){
+	public void switchBalloon(){
 		navigating = false;
-		baloomCount++;
+		balloonCount++;
 		Vector3 sparkPosition = spark.position;
 		sparkPosition.x = transform.position.x;
 		sparkPosition.y = transform.position.y;

@@ -137,7 +137,7 @@ public class FlightTests : SceneTest
     public void SwitchAdjustAndNaviMessagesSteerTheNavigation()
     {
         Transform spark = Find("Spark").transform;
-        Send("Bird", "switchBallom");
+        Send("Bird", "switchBalloon");
         Send("Bird", "adjust");
         Near(18.43f, Bird.eulerAngles.y, 0.1f);
         Send("Bird", "naviStart");
@@ -153,7 +153,7 @@ public class FlightTests : SceneTest
         Assert.True(spark.position.x > held.x);
 
         for (int i = 0; i < 12; i++)
-            Send("Bird", "switchBallom");
+            Send("Bird", "switchBalloon");
         Send("Bird", "naviStart");
         Send("Bird", "adjust");
         Run(1);

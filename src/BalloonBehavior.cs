@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class BallomBehaviro : MonoBehaviour
+public class BalloonBehavior : MonoBehaviour
 {
 	private bool preTrigger = false,
 		triggered = false,
@@ -167,7 +167,7 @@ public class BallomBehaviro : MonoBehaviour
 
 	public virtual void OnTriggerEnter (Collider other) {
 		other.SendMessage("stop");
-		other.SendMessage("switchBallom");
+		other.SendMessage("switchBalloon");
 
 		camerA.SendMessage("moveBack", shortDist);
 		camerA.SendMessage("setAX", caX);
