@@ -41,7 +41,7 @@ public class buildingAnimationScript : MonoBehaviour
 
 		public Shader transShader, clearShader;
 
-		object originMaterial;
+		Material originMaterial;
 
 		Material material;
 
@@ -74,9 +74,9 @@ public class buildingAnimationScript : MonoBehaviour
 						phase = Mathf.Sin(0.5f * Mathf.PI * (Time.time - deltaTime) / timeScale);
 
 						if (scale) {
-								tmpScaleX = (float) (originScaleX + (scaleX - originScaleX) * phase);
-								tmpScaleY = (float) (originScaleY + (scaleY - originScaleY) * phase);
-								tmpScaleZ = (float) (originScaleZ + (scaleZ - originScaleZ) * phase);
+								tmpScaleX = originScaleX + (scaleX - originScaleX) * phase;
+								tmpScaleY = originScaleY + (scaleY - originScaleY) * phase;
+								tmpScaleZ = originScaleZ + (scaleZ - originScaleZ) * phase;
 
 								transform.localScale = new Vector3(tmpScaleX, tmpScaleY, tmpScaleZ);
 						}
@@ -86,7 +86,7 @@ public class buildingAnimationScript : MonoBehaviour
 								py = originpY + (pY - originpY) * phase;
 								pz = originpZ + (pZ - originpZ) * phase;
 
-								transform.localPosition = new Vector3((float) px, (float) py, (float) pz);
+								transform.localPosition = new Vector3(px, py, pz);
 						}
 
 						if (rotate) {
@@ -94,11 +94,11 @@ public class buildingAnimationScript : MonoBehaviour
 								ry = originrY - (originrY - rY) * phase;
 								rz = originrZ - (originrZ - rZ) * phase;
 
-								transform.rotation = Quaternion.Euler((float) rx, (float) ry, (float) rz);
+								transform.rotation = Quaternion.Euler(rx, ry, rz);
 						}
 
 						if (shiftMaterial) {
-								renderer.material.Lerp((Material) originMaterial, material, 0.01f * phase);
+								renderer.material.Lerp(originMaterial, material, 0.01f * phase);
 						}
 
 						if (Time.time - deltaTime >= timeScale) {
@@ -118,7 +118,7 @@ public class buildingAnimationScript : MonoBehaviour
 
 				if (turnClear) {
 						phase = Mathf.Sin(0.5f * Mathf.PI * (Time.time - deltaTime) / turnTime);
-						renderer.material.Lerp((Material) originMaterial, material, 0.03f * phase);
+						renderer.material.Lerp(originMaterial, material, 0.03f * phase);
 						if (Time.time - deltaTime >= turnTime) {
 								gameObject.SetActiveRecursively(false);
 						}

@@ -49,7 +49,7 @@ public class opening : MonoBehaviour
     {
         if (!begin)
         {
-            if (Time.time < (float)timeBegin + timeGroup[0])
+            if (Time.time < timeBegin + timeGroup[0])
             {
                 Color color = form1.renderer.material.color;
                 // Adds 0.3 alpha in total over timeGroup[0] seconds, taking form1 from 0.8 toward
@@ -72,7 +72,7 @@ public class opening : MonoBehaviour
             {
                 // Pulses the prompt: alpha climbs to 1 over about 3 seconds, then factor flips and
                 // it falls back to 0.
-                c3.a = c3.a + (float)factor * Time.deltaTime / 3f;
+                c3.a = c3.a + factor * Time.deltaTime / 3f;
                 if (c3.a >= 1f)
                 {
                     factor = -1;
@@ -92,7 +92,7 @@ public class opening : MonoBehaviour
                 // and form2 is cleared with the next one, so the crossfade repeats.
                 c.a = c.a + Time.deltaTime / timeGroup[1];
                 form2.renderer.material.color = c;
-                if (Time.time > (float)timeBegin + timeGroup[1])
+                if (Time.time > timeBegin + timeGroup[1])
                 {
                     form1.renderer.material.mainTexture = bigImg[1];
                     form2.renderer.material.mainTexture = bigImg[2];
@@ -106,7 +106,7 @@ public class opening : MonoBehaviour
             case 1:
                 c.a = c.a + Time.deltaTime / timeGroup[2];
                 form2.renderer.material.color = c;
-                if (Time.time > (float)timeBegin + timeGroup[2])
+                if (Time.time > timeBegin + timeGroup[2])
                 {
                     form1.renderer.material.mainTexture = bigImg[2];
                     form2.renderer.material.color = Color.clear;

@@ -20,7 +20,7 @@ public class petalGroup : MonoBehaviour
     private bool chased;
     private bool reached;
     private float dist;
-    private object pposition;
+    private Vector3 pposition;
     private float tolerance = 0.2f;
 
     public virtual void Update()
@@ -30,7 +30,7 @@ public class petalGroup : MonoBehaviour
             dist = Vector3.Distance(transform.position, target.position);
             // While idle, the object snaps onto target if it is close or target moved under
             // tolerance since last frame; otherwise a new chase starts from the current position.
-            if (dist < 1.5f * distanceTolerance || move || Vector3.Distance((Vector3)pposition, target.position) < tolerance)
+            if (dist < 1.5f * distanceTolerance || move || Vector3.Distance(pposition, target.position) < tolerance)
             {
                 transform.position = target.position;
             }
@@ -77,7 +77,7 @@ public class petalGroup : MonoBehaviour
                 num3 += 2f * distanceTolerance;
                 // The chase ends only once the offset nears its floor of 2*distanceTolerance and
                 // target moved at most tolerance last frame.
-                if (num3 < 3f * distanceTolerance && Vector3.Distance((Vector3)pposition, target.position) <= tolerance)
+                if (num3 < 3f * distanceTolerance && Vector3.Distance(pposition, target.position) <= tolerance)
                 {
                     move = false;
                     startTime = 0f;
