@@ -46,8 +46,7 @@ public class instruction : MonoBehaviour
         {
             if (count != 2)
             {
-                int a = count;
-                if (a == 0)
+                if (count == 0)
                 {
                     text.text = "Use Joystick or direction buttons to rotate";
                     text.font.material.color = Color.clear;
@@ -60,7 +59,7 @@ public class instruction : MonoBehaviour
                     pixelOffset.y = -9.330306f;
                     text.pixelOffset = pixelOffset;
                 }
-                else if (a == 1)
+                else if (count == 1)
                 {
                     text.text = "Press 'X'(on game controller) or 'Shift' to fly";
                     text.font.material.color = Color.clear;

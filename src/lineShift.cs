@@ -20,12 +20,12 @@ public class lineShift : MonoBehaviour
 
     public virtual void Update()
     {
-        float num = Vector3.Distance(transform.position, target.position);
-        if (num < shortDistance)
+        float distance = Vector3.Distance(transform.position, target.position);
+        if (distance < shortDistance)
         {
             transform.renderer.material.SetFloat("_Outline", 0f);
         }
-        else if (num > longDistance)
+        else if (distance > longDistance)
         {
             transform.renderer.material.SetFloat("_Outline", defaultLines);
         }
@@ -33,7 +33,7 @@ public class lineShift : MonoBehaviour
         {
             // At 62.5 units with the defaults 25 and 100, this gives (62.5-25)/75, half the
             // starting outline.
-            transform.renderer.material.SetFloat("_Outline", defaultLines * (num - shortDistance) / (longDistance - shortDistance));
+            transform.renderer.material.SetFloat("_Outline", defaultLines * (distance - shortDistance) / (longDistance - shortDistance));
         }
     }
 }

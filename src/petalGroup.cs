@@ -44,12 +44,12 @@ public class petalGroup : MonoBehaviour
         }
         else
         {
-            float num = Time.time - startTime;
-            if (!chased && num < waitTime)
+            float elapsed = Time.time - startTime;
+            if (!chased && elapsed < waitTime)
             {
                 return;
             }
-            if (!chased && num >= waitTime)
+            if (!chased && elapsed >= waitTime)
             {
                 chased = true;
                 startTime = Time.time;
@@ -62,27 +62,27 @@ public class petalGroup : MonoBehaviour
                 // LookAt ran before the snap, so direction points from the previous position
                 // toward target, and the object is set back along it.
                 Vector3 direction = transform.TransformDirection(Vector3.forward);
-                if (!reached && num > maxTime)
+                if (!reached && elapsed > maxTime)
                 {
                     reached = true;
                 }
-                float num2 = 0f;
+                float ease = 0f;
                 if (!reached)
                 {
                     // Eases the trail distance from dist to 0 over maxTime; with dist 2 at half of
                     // maxTime, cos(pi/4) gives 1.41, plus 0.1 gives 1.51.
-                    num2 = Mathf.Cos(1.5707964f * (num / maxTime));
+                    ease = Mathf.Cos(1.5707964f * (elapsed / maxTime));
                 }
-                float num3 = dist * num2;
-                num3 += 2f * distanceTolerance;
+                float offset = dist * ease;
+                offset += 2f * distanceTolerance;
                 // The chase ends only once the offset nears its floor of 2*distanceTolerance and
                 // target moved at most tolerance last frame.
-                if (num3 < 3f * distanceTolerance && Vector3.Distance(pposition, target.position) <= tolerance)
+                if (offset < 3f * distanceTolerance && Vector3.Distance(pposition, target.position) <= tolerance)
                 {
                     move = false;
                     startTime = 0f;
                 }
-                transform.position = transform.position - direction * num3;
+                transform.position = transform.position - direction * offset;
             }
         }
         pposition = target.position;

@@ -31,14 +31,14 @@ public class petalbehavior : MonoBehaviour
         }
         // This is the largest step in degrees; deltaAngle 5 at 60 frames per second gives
         // 5*(1/60)*150 = 12.5.
-        float num = deltaAngle * Time.deltaTime * 150f;
+        float maxStep = deltaAngle * Time.deltaTime * 150f;
         if (moveX && rotateX)
         {
-            angleX += UnityEngine.Random.value * num;
+            angleX += UnityEngine.Random.value * maxStep;
         }
         else if (!moveX && rotateY)
         {
-            angleY += UnityEngine.Random.value * num;
+            angleY += UnityEngine.Random.value * maxStep;
         }
         // Toggling the flag makes angleX and angleY each advance on every other frame.
         moveX = !moveX;
