@@ -20,9 +20,8 @@ public class ending : MonoBehaviour
 		if (!begin) return;
 		switch (count) {
 		case 0:
-			float a = form1.renderer.material.color.a + Time.deltaTime / timeGroup[0];
 			Color b = form1.renderer.material.color;
-			b.a = a;
+			b.a += Time.deltaTime / timeGroup[0];
 			form1.renderer.material.color = b;
 			
 			if (Time.time > timeBegin + timeGroup[0]) {
@@ -31,14 +30,12 @@ public class ending : MonoBehaviour
 			}
 			break;
 		case 1:
-			a = form1.renderer.material.color.a - Time.deltaTime / timeGroup[0];
 			b = form1.renderer.material.color;
-			b.a = a;
+			b.a -= Time.deltaTime / timeGroup[0];
 			form1.renderer.material.color = b;
 			
-			float c = form2.renderer.material.color.a + Time.deltaTime / timeGroup[1];
 			Color d = form2.renderer.material.color;
-			d.a = c;
+			d.a += Time.deltaTime / timeGroup[1];
 			form2.renderer.material.color = d;
 			
 			if (Time.time > timeBegin + timeGroup[1]) {

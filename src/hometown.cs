@@ -27,11 +27,7 @@ public class hometown :  MonoBehaviour
 					DScaleY = originY + (scaleY - originY) * (Time.time - timeDelta) / timeInterval;
 					DScaleZ = originZ + (scaleZ - originZ) * (Time.time - timeDelta) / timeInterval;
 
-					Vector3 localScale = transform.localScale;
-					localScale.x = DScaleX;
-					localScale.y = DScaleY;
-					localScale.z = DScaleZ;
-					transform.localScale = localScale;
+					transform.localScale = new Vector3(DScaleX, DScaleY, DScaleZ);
 				}
 			}
 		}

@@ -52,12 +52,7 @@ public class instruction : MonoBehaviour
                     text.font.material.color = Color.clear;
                     transColor = new Color(0.1f, 0.1f, 0.1f, 1f);
                     text.fontSize = 20;
-                    Vector2 pixelOffset = text.pixelOffset;
-                    pixelOffset.x = -168.5721f;
-                    text.pixelOffset = pixelOffset;
-                    pixelOffset = text.pixelOffset;
-                    pixelOffset.y = -9.330306f;
-                    text.pixelOffset = pixelOffset;
+                    text.pixelOffset = new Vector2(-168.5721f, -9.330306f);
                 }
                 else if (count == 1)
                 {

@@ -82,11 +82,7 @@ public class movescript : MonoBehaviour
 		
 			direction.Normalize();
 			spark.particleEmitter.emit = true;
-			Vector3 velocity = spark.particleEmitter.worldVelocity;
-			velocity.x = direction.x;
-			velocity.y = direction.y;
-			velocity.z = direction.z;
-			spark.particleEmitter.worldVelocity = velocity;
+			spark.particleEmitter.worldVelocity = direction;
 			if(turn){
 				turn = false;
 				transform.LookAt(baloomList[balloonCount]);
@@ -99,11 +95,7 @@ public class movescript : MonoBehaviour
 			}
 			spark.position = Vector3.Lerp(spark.position, baloomList[balloonCount].position, .002f);
 		} else {
-			Vector3 sparkPosition = spark.position;
-			sparkPosition.x = transform.position.x;
-			sparkPosition.y = transform.position.y;
-			sparkPosition.z = transform.position.z;
-			spark.position = sparkPosition;
+			spark.position = transform.position;
 		}
 	}
 	
@@ -328,11 +320,7 @@ public class movescript : MonoBehaviour
 		else {
 			naviTimeStart = Time.time;
 			spark.particleEmitter.emit = true;
-			Vector3 sparkPosition = spark.position;
-			sparkPosition.x = transform.position.x;
-			sparkPosition.y = transform.position.y;
-			sparkPosition.z = transform.position.z;
-			spark.position = sparkPosition;
+			spark.position = transform.position;
 		}
 	}
 	
@@ -344,11 +332,7 @@ public class movescript : MonoBehaviour
 	public void switchBalloon(){
 		navigating = false;
 		balloonCount++;
-		Vector3 sparkPosition = spark.position;
-		sparkPosition.x = transform.position.x;
-		sparkPosition.y = transform.position.y;
-		sparkPosition.z = transform.position.z;
-		spark.position = sparkPosition;
+		spark.position = transform.position;
 	}
 	
 	private void adjustPos(){

@@ -52,15 +52,9 @@ public class petalbehavior : MonoBehaviour
         }
         // The object faces target from its previous spot and is then moved to distance from it.
         transform.LookAt(target);
-        transform.position = target.position;
-        Vector3 position = transform.position;
-        position.x = transform.position.x + Mathf.Cos(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance;
-        transform.position = position;
-        position = transform.position;
-        position.y = transform.position.y + Mathf.Sin(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance;
-        transform.position = position;
-        position = transform.position;
-        position.z = transform.position.z + Mathf.Sin(angleY * 0.017453292f) * distance;
-        transform.position = position;
+        transform.position = target.position + new Vector3(
+            Mathf.Cos(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance,
+            Mathf.Sin(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance,
+            Mathf.Sin(angleY * 0.017453292f) * distance);
     }
 }
