@@ -124,11 +124,11 @@ public class movescript : MonoBehaviour
 		}
 		
 		if(!flyStart) {
-			curSpeed = realSpeed * Mathf.Cos(1.5707964f * deltaTime / fullSpeedTime);
+			curSpeed = realSpeed * Mathf.Cos(0.5f * Mathf.PI * deltaTime / fullSpeedTime);
 			flyFlag = -1;
 		}
 		else if(deltaTime < fullSpeedTime) {
-			curSpeed = realSpeed * (1.0f - Mathf.Cos(1.5707964f * deltaTime / fullSpeedTime));
+			curSpeed = realSpeed * (1.0f - Mathf.Cos(0.5f * Mathf.PI * deltaTime / fullSpeedTime));
 			deltaSpeed = Mathf.Lerp(deltaSpeed, 0, speedDamping* Time.deltaTime);
 			curSpeed += deltaSpeed;
 		}

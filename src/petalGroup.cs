@@ -71,7 +71,7 @@ public class petalGroup : MonoBehaviour
                 {
                     // Eases the trail distance from dist to 0 over maxTime; with dist 2 at half of
                     // maxTime, cos(pi/4) gives 1.41, plus 0.1 gives 1.51.
-                    ease = Mathf.Cos(1.5707964f * (elapsed / maxTime));
+                    ease = Mathf.Cos(0.5f * Mathf.PI * (elapsed / maxTime));
                 }
                 float offset = dist * ease;
                 offset += 2f * distanceTolerance;

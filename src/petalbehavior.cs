@@ -53,8 +53,8 @@ public class petalbehavior : MonoBehaviour
         // The object faces target from its previous spot and is then moved to distance from it.
         transform.LookAt(target);
         transform.position = target.position + new Vector3(
-            Mathf.Cos(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance,
-            Mathf.Sin(angleX * 0.017453292f) * Mathf.Cos(angleY * 0.017453292f) * distance,
-            Mathf.Sin(angleY * 0.017453292f) * distance);
+            Mathf.Cos(angleX * Mathf.Deg2Rad) * Mathf.Cos(angleY * Mathf.Deg2Rad) * distance,
+            Mathf.Sin(angleX * Mathf.Deg2Rad) * Mathf.Cos(angleY * Mathf.Deg2Rad) * distance,
+            Mathf.Sin(angleY * Mathf.Deg2Rad) * distance);
     }
 }
